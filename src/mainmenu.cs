@@ -42,8 +42,7 @@ public class mainmenu : MonoBehaviour {
 				if (monTouch.phase == TouchPhase.Began) {
 					// One acorn at a time: a new touch is ignored until the held one is released.
 					if (mongland == null) {
-						Touch laTouch = Input.GetTouch(0);
-						pointDepart = Camera.main.ScreenToWorldPoint(laTouch.position);
+						pointDepart = Camera.main.ScreenToWorldPoint(monTouch.position);
 						pointDepart.z = 10.0f;
 						// The acorn always starts at 5% of screen height above the bottom,
 						// whatever the touch height.
@@ -56,8 +55,7 @@ public class mainmenu : MonoBehaviour {
 				if (Input.GetTouch(0).phase == TouchPhase.Ended)
 				{
 					if (mongland != null) {
-						Touch laFin = Input.GetTouch(0);
-						Vector3 pointFin = Camera.main.ScreenToWorldPoint(laFin.position);
+						Vector3 pointFin = Camera.main.ScreenToWorldPoint(monTouch.position);
 						// The launch force grows with the drag from the start point to the release
 						// point.
 						Vector3 direction = (pointFin - pointDepart) * puissance;
