@@ -29,7 +29,7 @@ public class mainmenu : MonoBehaviour {
 					if (difficulte > 7)
 						difficulte-=5;
 				Debug.Log(difficulte);
-				monserpent = Instantiate(ennemi, new Vector2(Random.Range(-3.6f,1.7f),7.0f), Quaternion.identity) as GameObject;
+				monserpent = Instantiate(ennemi, new Vector2(Random.Range(-3.6f,1.7f),7.0f), Quaternion.identity);
 				monserpent.layer = LayerMask.NameToLayer("serpents");
 			}
 			// Only the first touch is read; while a held acorn exists, it keeps spinning.
@@ -47,7 +47,7 @@ public class mainmenu : MonoBehaviour {
 						// The acorn always starts at 5% of screen height above the bottom,
 						// whatever the touch height.
 						pointDepart.y = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height*0.05f,0)).y;
-						mongland = Instantiate(projectile, pointDepart, Quaternion.identity) as GameObject;
+						mongland = Instantiate(projectile, pointDepart, Quaternion.identity);
 						mongland.layer = LayerMask.NameToLayer("glands");
 					}
 				}
